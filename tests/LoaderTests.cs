@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
@@ -13,7 +14,7 @@ namespace Giphy
     {
         private HttpListener listener = new HttpListener();
         private Loader loader = new Loader();
-        private string answer = "{\"data\":[]}";
+        private byte[] body = Encoding.UTF8.GetBytes("{\"data\":[]}");
 
         public LoaderTests()
         {
@@ -24,19 +25,7 @@ namespace Giphy
             {
                 while (listener.IsListening)
                 {
-                    HttpListenerContext context = listener.GetContext();
-                    byte[] body = Encoding.UTF8.GetBytes(answer);
-
-                    if (context.Request.Url.AbsolutePath == "/pic.png")
-                    {
-                        new Bitmap(3, 5).Save(context.Response.OutputStream, ImageFormat.Png);
-                    }
-                    else
-                    {
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                    }
-
-                    context.Response.Close();
+                    listener.GetContext().Response.Close(body, true);
                 }
             });
         }
@@ -49,7 +38,7 @@ namespace Giphy
         [Fact]
         public void ScreensaverGifGivesUnescapedUrl()
         {
-            answer = "{\"data\":{\"image_original_url\":\"http:\\/\\/media.test\\/a.gif\",\"id\":\"b\"}}";
+            body = Encoding.UTF8.GetBytes("{\"data\":{\"image_original_url\":\"http:\\/\\/media.test\\/a.gif\",\"id\":\"b\"}}");
 
             Assert.Equal("http://media.test/a.gif", loader.GetScreensaverGif());
         }
@@ -59,7 +48,7 @@ namespace Giphy
         {
             Assert.Equal("", loader.GetScreensaverGif());
 
-            answer = "{\"image_original_url\":\"a\"}";
+            body = Encoding.UTF8.GetBytes("{\"image_original_url\":\"a\"}");
             listener.Stop();
             Assert.Equal("", loader.GetScreensaverGif());
         }
@@ -67,6 +56,10 @@ namespace Giphy
         [Fact]
         public void GetImageDownloadsTheImage()
         {
+            MemoryStream stream = new MemoryStream();
+
+            new Bitmap(3, 5).Save(stream, ImageFormat.Png);
+            body = stream.ToArray();
             Assert.Equal(new Size(3, 5), loader.GetImage("http://media.test/pic.png").Size);
         }
 
